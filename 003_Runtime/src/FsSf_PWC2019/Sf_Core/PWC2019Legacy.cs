@@ -1,0 +1,35 @@
+using System.Xml;
+using WelviTro.FsSf_PWC2023;
+using WelviTro.FsFsdb;
+
+namespace WelviTro.FsSf_PWC2019
+{
+    public class PWC2019Legacy : PWC2023Legacy
+    {
+        public PWC2019Legacy(
+            bool useTracklogFilter,
+            bool useLegacyLandingDetection,
+            bool ignoreMissingTracklogpointsInsideFirstTurnpoint,
+            bool writeTimeDistanceGraphToFile,
+            PWC2019LegacyScoringFormulaParameter sfg)
+            :
+                base(
+                     useTracklogFilter,
+                      useLegacyLandingDetection,
+                      ignoreMissingTracklogpointsInsideFirstTurnpoint,
+                      writeTimeDistanceGraphToFile,
+                      sfg)
+        {
+        }
+    }
+    
+    public class PWC2019LegacyScoringFormulaParameter : PWC2023LegacyScoringFormulaParameter
+    {
+        public PWC2019LegacyScoringFormulaParameter(
+            XmlElement xe_t,
+            bool is_pg_comp = true)
+            :base(xe_t, /*fai_sanctioning=*/ 0, is_pg_comp)
+        {
+        }
+    }
+}

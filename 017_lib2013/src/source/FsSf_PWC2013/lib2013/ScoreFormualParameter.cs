@@ -1,0 +1,30 @@
+using System.Xml;
+using WelviTro.FsSf_PWC2014;
+using WelviTro.FsFsdb;
+using System.Windows.Forms;
+using WelviTro.FsUtil.Math;
+using WelviTro.FsSfGAP2;
+
+namespace WelviTro.FsSf_PWC2013
+{
+    public class PWC2013LegacyScoringFormulaParameter : PWC2014LegacyScoringFormulaParameter
+    {
+
+        public PWC2013LegacyScoringFormulaParameter(XmlElement xe_t)    
+                :base(                   
+                   xe_t
+                )
+        {
+        }
+
+        protected override void InitDefaults()
+        {
+            base.InitDefaults();
+            Bonus_GR = 2;
+        }
+    }
+
+
+
+
+}
