@@ -100,7 +100,7 @@ namespace WelviTro.FsSf_GAP2008
             return base.CheckTracklog(task_id, fsdb, td, ts, participantId, participantNote);
         }
 
-        bool ISf.ScoreTask(Fsdb fsdb, XmlElement xe_task_clone, out string msg, ProgressBar progressBar)
+        bool ISf.ScoreTask(Fsdb fsdb, XmlElement xe_task_clone, out string msg, FsUtil.ProgressBar progressBar)
         {
             return base.ScoreTask(fsdb, xe_task_clone, out msg, progressBar);
         }

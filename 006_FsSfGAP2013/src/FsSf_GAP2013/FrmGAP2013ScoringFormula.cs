@@ -12,7 +12,7 @@ namespace WelviTro.FsSf_GAP2013
         protected override void ctr_advanced_Click(object sender, System.EventArgs e)
         {
             this.SetFsScoreFormula();
-            FrmGAP2013AdvancedSettings f = new FrmGAP2013AdvancedSettings(_sfg, _version, _is_pg_comp);
+            FrmGAP2013AdvancedSettings f = new FrmGAP2013AdvancedSettings((WelviTro.FsSf_GAP2014.GAP2014LegacyScoringFormulaParameter)_sfg, _version, _is_pg_comp);
             if (f.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 this.InitParameter();

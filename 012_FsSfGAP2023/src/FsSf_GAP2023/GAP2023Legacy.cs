@@ -15,7 +15,7 @@ namespace WelviTro.FsSf_GAP2023
     {
     }
 
-    public bool EditScoreFormula(XmlElement xml)
+    public bool EditScoreFormula(XmlElement xml, int fai_sanctioning, bool is_pg_comp)
     {
       FrmGAP2023ScoringFormula frm = new FrmGAP2023ScoringFormula(new GAP2025LegacyScoringFormulaParameter(xml), C_Version);
       if (frm.ShowDialog() != DialogResult.OK)

@@ -4,7 +4,7 @@ using WelviTro.FsFsdb;
 
 namespace WelviTro.FsSf_PWC2019
 {
-    public class PWC2019Legacy : PWC2023Legacy
+    public partial class PWC2019Legacy : PWC2023Legacy
     {
         public PWC2019Legacy(
             bool useTracklogFilter,
@@ -23,13 +23,7 @@ namespace WelviTro.FsSf_PWC2019
         }
     }
     
-    public class PWC2019LegacyScoringFormulaParameter : PWC2023LegacyScoringFormulaParameter
+    public partial class PWC2019LegacyScoringFormulaParameter : PWC2023LegacyScoringFormulaParameter
     {
-        public PWC2019LegacyScoringFormulaParameter(
-            XmlElement xe_t,
-            bool is_pg_comp = true)
-            :base(xe_t, /*fai_sanctioning=*/ 0, is_pg_comp)
-        {
-        }
     }
 }

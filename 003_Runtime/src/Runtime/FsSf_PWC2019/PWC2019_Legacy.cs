@@ -6,7 +6,7 @@ using WelviTro.FsSf_PWC2023;
 
 namespace WelviTro.FsSf_PWC2019
 {
-    public class PWC2019Legacy : PWC2023Legacy
+    public partial class PWC2019Legacy : PWC2023Legacy
     {
         public PWC2019Legacy(
         bool useTracklogFilter,

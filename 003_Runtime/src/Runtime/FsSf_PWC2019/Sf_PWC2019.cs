@@ -49,12 +49,12 @@ namespace WelviTro.FsSf_PWC2019
         bool ISf.ScoreTask(
             Fsdb fsdb,
             XmlElement xe_task_clone,
-            out string msg)
+            out string msg, WelviTro.FsUtil.ProgressBar progressBar)
         {
             return base.ScoreTask(
                 fsdb,
                 xe_task_clone,
-                out msg);
+                out msg, progressBar);
 
         }
 
@@ -101,22 +101,20 @@ string title)
 
         void ISf.CreateTeamResults(
     Fsdb fsdb,
+    bool task_only,
     int[] task_ids,
     string taskList,
-    int first_to_count,
-    int team_score_size,
-    string resultId,
-    string title
+    CompTeamDefinition teamDef,
+    bool ommit_attribute_name
     )
         {
             base.CreateTeamResults(
                 fsdb,
+                task_only,
                 task_ids,
                 taskList,
-                first_to_count,
-                team_score_size,
-                resultId,
-                title);
+                teamDef,
+                ommit_attribute_name);
 
         }
 

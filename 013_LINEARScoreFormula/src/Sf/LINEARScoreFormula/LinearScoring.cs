@@ -93,7 +93,7 @@ namespace WelviTro.FsSf_LINEAR
 			return fsResults;
 		}
 
-		public bool ScoreTask(XmlElement xe_task_clone, out string msg)
+		public override bool ScoreTask(XmlElement xe_task_clone, out string msg)
 		{
 			msg = "";
 			bool ok = true;
@@ -242,7 +242,7 @@ namespace WelviTro.FsSf_LINEAR
 			return ok;
 		}
 
-		public bool EditScoreFormula(XmlElement xe_sf_clone)
+		public bool EditScoreFormula(XmlElement xe_sf_clone, int fai_sanctioning, bool is_pg_comp)
 		{
 			FrmScoringFormula frm = new FrmScoringFormula(xe_sf_clone);
 			if (frm.ShowDialog() != DialogResult.OK)
@@ -294,19 +294,19 @@ namespace WelviTro.FsSf_LINEAR
 			return base.CheckTracklog(task_id, fsdb, td, ts, participantId, participantNote);
 		}
 
-		bool ISf.ScoreTask(Fsdb fsdb, XmlElement xe_task_clone, out string msg, ProgressWorker progressWorker)
+		bool ISf.ScoreTask(Fsdb fsdb, XmlElement xe_task_clone, out string msg, FsUtil.ProgressBar progressBar)
 		{
-			return base.ScoreTask(fsdb, xe_task_clone, out msg, progressWorker);
+			return base.ScoreTask(fsdb, xe_task_clone, out msg, progressBar);
 		}
 
-		void ISf.CreateTaskResults(WelviTro.FsFsdb.Fsdb fsdb, int task_id, List<int> filter, string resultId, string category_name, string filter_from_category)
+		void ISf.CreateTaskResults(WelviTro.FsFsdb.Fsdb fsdb, int task_id, List<int> filter, string resultId, string category_name)
 		{
-			base.CreateTaskResults(fsdb, task_id, filter, resultId, category_name, filter_from_category);
+			base.CreateTaskResults(fsdb, task_id, filter, resultId, category_name);
 		}
 
-		void ISf.CreateCompetitionResults(WelviTro.FsFsdb.Fsdb fsdb, int[] task_ids, string taskList, List<int> filter, string resultId, string category_name, string filter_from_category, int top, bool normalize_1000)
+		void ISf.CreateCompetitionResults(WelviTro.FsFsdb.Fsdb fsdb, int[] task_ids, string taskList, List<int> filter, string resultId, string category_name, int top, bool normalize_1000, decimal discard_factor)
 		{
-			base.CreateCompetitionResults(fsdb, task_ids, taskList, filter, resultId, category_name, filter_from_category, top, normalize_1000);
+			base.CreateCompetitionResults(fsdb, task_ids, taskList, filter, resultId, category_name, top, normalize_1000, discard_factor);
 		}
 
 		void ISf.CreateTeamResults(Fsdb fsdb, bool task_only, int[] task_ids, string taskList, CompTeamDefinition teamDef, bool ommit_attribute_name)

@@ -252,7 +252,7 @@ namespace WelviTro.FsSf_PWC2008
 			}
 		}
 
-		public bool ScoreTask(XmlElement xe_FsTask_clone, out string msg)
+		public override bool ScoreTask(XmlElement xe_FsTask_clone, out string msg)
 		{
 			bool ret = false;
 			msg = "";
@@ -321,9 +321,9 @@ namespace WelviTro.FsSf_PWC2008
 			return base.CheckTracklog(task_id , fsdb, td, ts, participantId, participantNote);
 		}
 
-		bool WelviTro.IfSfInterface.ISf.ScoreTask(FsFsdb.Fsdb fsdb, XmlElement xe_task_clone, out string msg)
+		bool WelviTro.IfSfInterface.ISf.ScoreTask(FsFsdb.Fsdb fsdb, XmlElement xe_task_clone, out string msg, FsUtil.ProgressBar progressBar)
 		{
-			return base.ScoreTask(fsdb, xe_task_clone, out msg);
+			return base.ScoreTask(fsdb, xe_task_clone, out msg, progressBar);
 		}
 
 		void WelviTro.IfSfInterface.ISf.CreateTaskResults(FsFsdb.Fsdb fsdb, int task_id, List<int> filter, string resultId, string title)
@@ -336,9 +336,9 @@ namespace WelviTro.FsSf_PWC2008
 			base.CreateCompetitionResults(fsdb, task_ids, taskList, filter, resultId, title, top, normalize_1000, discard_factor);
 		}
 
-		void WelviTro.IfSfInterface.ISf.CreateTeamResults(FsFsdb.Fsdb fsdb, int[] task_ids, string taskList, int first_to_count, int team_score_size, string resultId, string title)
+		void WelviTro.IfSfInterface.ISf.CreateTeamResults(FsFsdb.Fsdb fsdb, bool task_only, int[] task_ids, string taskList, FsFsdb.CompTeamDefinition teamDef, bool ommit_attribute_name)
 		{
-			base.CreateTeamResults(fsdb, task_ids, taskList, first_to_count, team_score_size, resultId, title);
+			base.CreateTeamResults(fsdb, task_only, task_ids, taskList, teamDef, ommit_attribute_name);
 		}
 
 		FsFsdb.ScoreFormulaParameter IfSfInterface.ISf.GetScoreFormulaParameter()

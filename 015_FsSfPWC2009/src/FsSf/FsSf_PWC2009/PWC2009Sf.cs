@@ -119,7 +119,7 @@ namespace WelviTro.FsSf_PWC2009
             return ret;
         }
 
-        public bool EditScoreFormula(XmlElement xe_sf_clone)
+        public bool EditScoreFormula(XmlElement xe_sf_clone, int fai_sanctioning, bool is_pg_comp)
         {
             DialogResult dr = DialogResult.Cancel;
             FrmPWCA2009ScoringFormula frmSf =
@@ -147,22 +147,22 @@ namespace WelviTro.FsSf_PWC2009
         }
 
         bool ISf.ScoreTask(Fsdb fsdb,
-            XmlElement xe_task_clone, out string msg, ProgressWorker progressWorker = null)
+            XmlElement xe_task_clone, out string msg, FsUtil.ProgressBar progressBar)
         {
-            return base.ScoreTask(fsdb, xe_task_clone, out msg, progressWorker);
+            return ScoreTask(fsdb, xe_task_clone, out msg);
         }
 
         void ISf.CreateTaskResults(Fsdb fsdb, int task_id, List<int> filter,
-            string resultId, string category_name, string filter_from_category)
+            string resultId, string category_name)
         {
-            base.CreateTaskResults(fsdb, task_id, filter, resultId, category_name, filter_from_category);
+            base.CreateTaskResults(fsdb, task_id, filter, resultId, category_name);
         }
 
         void ISf.CreateCompetitionResults(Fsdb fsdb, int[] task_ids, string taskList, List<int> filter,
-                    string resultId, string category_name, string filter_from_category, int top, bool normalize_1000)
+                    string resultId, string category_name, int top, bool normalize_1000, decimal discard_factor)
         {
             base.CreateCompetitionResults(fsdb, task_ids, taskList, filter, resultId,
-                    category_name, filter_from_category, top, normalize_1000);
+                    category_name, top, normalize_1000, discard_factor);
         }
 
         void ISf.CreateTeamResults(Fsdb fsdb, bool task_only, int[] task_ids, string taskList, CompTeamDefinition teamDef, bool ommit_attribute_name)

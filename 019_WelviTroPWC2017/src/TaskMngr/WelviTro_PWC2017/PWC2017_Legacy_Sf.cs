@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 using WelviTro.FsFsdb;
-using WelviTro.FsSfGAP2.Gap;
+using static WelviTro.FsSfGAP2.Gap;
 using WelviTro.FsSfGAP2;
 using WelviTro.FsSf_PWC2019;
 using WelviTro.FsUtil;

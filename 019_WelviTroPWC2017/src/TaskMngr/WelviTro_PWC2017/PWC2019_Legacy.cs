@@ -1,7 +1,7 @@
 using System.Xml;
 using WelviTro.FsFsdb;
 using WelviTro.FsSfGAP2;
-using WelviTro.FsSfGAP2.Gap;
+using static WelviTro.FsSfGAP2.Gap;
 using WelviTro.IfSfInterface;
 using WelviTro.FsSfPWCA;
 using WelviTro.FsSf_PWC2019;

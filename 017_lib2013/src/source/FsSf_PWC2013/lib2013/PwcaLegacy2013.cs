@@ -19,7 +19,7 @@ namespace WelviTro.FsSf_PWC2013
         }
 
 
-        public bool EditScoreFormula(XmlElement xe_sf_clone)
+        public bool EditScoreFormula(XmlElement xe_sf_clone, int fai_sanctioning, bool is_pg_comp)
         {
             PWC2014LegacyScoringFormulaParameter sfg = new PWC2014LegacyScoringFormulaParameter(xe_sf_clone);
             FrmPWCA2013ScoringFormula f_sf = new FrmPWCA2013ScoringFormula(sfg, C_Version);
@@ -35,19 +35,19 @@ namespace WelviTro.FsSf_PWC2013
             return base.CheckTracklog(task_id, fsdb, td, ts, participantId, participantNote);
         }
 
-        bool ISf.ScoreTask([SuppressMessage("Microsoft.Usage", "CA2202:Do not dispose objects multiple times"), SuppressMessage("Microsoft.Design", "CA2210:AssembliesShouldHaveValidStrongNames")] Fsdb fsdb, XmlElement xe_task_clone, out string msg, WelviTro.FsUtil.Progress.ProgressWorker progressWorker = null)
+        bool ISf.ScoreTask([SuppressMessage("Microsoft.Usage", "CA2202:Do not dispose objects multiple times"), SuppressMessage("Microsoft.Design", "CA2210:AssembliesShouldHaveValidStrongNames")] Fsdb fsdb, XmlElement xe_task_clone, out string msg, WelviTro.FsUtil.ProgressBar progressBar)
         {
-            return base.ScoreTask(fsdb, xe_task_clone, out msg, progressWorker);
+            return base.ScoreTask(fsdb, xe_task_clone, out msg, progressBar);
         }
 
-        void ISf.CreateTaskResults(Fsdb fsdb, int task_id, System.Collections.Generic.List<int> filter, string resultId, string category_name, string filter_from_category)
+        void ISf.CreateTaskResults(Fsdb fsdb, int task_id, System.Collections.Generic.List<int> filter, string resultId, string category_name)
         {
-            base.CreateTaskResults(fsdb, task_id, filter, resultId, category_name, filter_from_category);
+            base.CreateTaskResults(fsdb, task_id, filter, resultId, category_name);
         }
 
-        void ISf.CreateCompetitionResults(Fsdb fsdb, int[] task_ids, string taskList, System.Collections.Generic.List<int> filter, string resultId, string category_name, string filter_from_category, int top, bool normalize_1000)
+        void ISf.CreateCompetitionResults(Fsdb fsdb, int[] task_ids, string taskList, System.Collections.Generic.List<int> filter, string resultId, string category_name, int top, bool normalize_1000, decimal discard_factor)
         {
-            base.CreateCompetitionResults(fsdb, task_ids, taskList, filter, resultId, category_name, filter_from_category, top,normalize_1000);
+            base.CreateCompetitionResults(fsdb, task_ids, taskList, filter, resultId, category_name, top, normalize_1000, discard_factor);
         }
 
         void ISf.CreateTeamResults(Fsdb fsdb, bool task_only, int[] task_ids, string taskList, CompTeamDefinition teamDef, bool ommit_attribute_name)

@@ -10,9 +10,9 @@ namespace WelviTro.FsSf_PWC2013
     public class PWC2013LegacyScoringFormulaParameter : PWC2014LegacyScoringFormulaParameter
     {
 
-        public PWC2013LegacyScoringFormulaParameter(XmlElement xe_t)    
+        public PWC2013LegacyScoringFormulaParameter(XmlElement xe_t, bool is_pg_comp = true)    
                 :base(                   
-                   xe_t
+                   xe_t, is_pg_comp
                 )
         {
         }

@@ -7,8 +7,8 @@ namespace WelviTro.FsSf_GAP2018
 {
 	public class GAP2018Legacy : GAP2020Legacy
 	{
-		public GAP2018Legacy(bool useTracklogFilter, bool ignoreMissingTracklogpointsInsideFirstTurnpoint, bool writeTimeDistanceGraphToFile, GAP2018LegacyScoringFormulaParameter sfg)
-			: base(useTracklogFilter, ignoreMissingTracklogpointsInsideFirstTurnpoint, writeTimeDistanceGraphToFile, sfg) { }
+		public GAP2018Legacy(bool useTracklogFilter, bool useLegacyLandingDetection, bool ignoreMissingTracklogpointsInsideFirstTurnpoint, bool writeTimeDistanceGraphToFile, GAP2018LegacyScoringFormulaParameter sfg)
+			: base(useTracklogFilter, useLegacyLandingDetection, ignoreMissingTracklogpointsInsideFirstTurnpoint, writeTimeDistanceGraphToFile, sfg) { }
 
 		public override void ChangeFaiSanctioning(XmlElement xe_sf, int fai_sanctioning)
 		{

@@ -13,7 +13,7 @@ namespace WelviTro.FsSf_GAP2018
 		private static String C_Version = "2018";
 
 		public Gap2018Scoring(bool useTracklogFilter, bool ignoreMissingTracklogpointsInsideFirstTurnpoint, Boolean writeTimeDistanceGraphToFile, XmlElement xe_SfScoringFormula)
-			: base(useTracklogFilter, ignoreMissingTracklogpointsInsideFirstTurnpoint, writeTimeDistanceGraphToFile, xe_SfScoringFormula == null ? null : new GAP2020LegacyScoringFormulaParameter(xe_SfScoringFormula, 0, true))
+			: base(useTracklogFilter, false, ignoreMissingTracklogpointsInsideFirstTurnpoint, writeTimeDistanceGraphToFile, xe_SfScoringFormula == null ? null : new GAP2020LegacyScoringFormulaParameter(xe_SfScoringFormula, 0, true))
 		{ }
 
 		public Boolean EditScoreFormula(XmlElement xml, int fai_sanctioning, bool is_pg_comp)
@@ -32,9 +32,9 @@ namespace WelviTro.FsSf_GAP2018
 			return base.CheckTracklog(task_id, fsdb, td, ts, participantId, participantNote);
 		}
 
-		Boolean ISf.ScoreTask(Fsdb fsdb, XmlElement xe_task_clone, out String msg)
+		Boolean ISf.ScoreTask(Fsdb fsdb, XmlElement xe_task_clone, out String msg, FsUtil.ProgressBar progressBar)
 		{
-			return base.ScoreTask(fsdb, xe_task_clone, out msg);
+			return base.ScoreTask(fsdb, xe_task_clone, out msg, progressBar);
 		}
 
 		void ISf.CreateTaskResults(Fsdb fsdb, int task_id, List<int> filter, string resultId, string title)
@@ -47,9 +47,9 @@ namespace WelviTro.FsSf_GAP2018
 			base.CreateCompetitionResults(fsdb, task_ids, taskList, filter, resultId, title, top, normalize_1000, discard_factor);
 		}
 
-		void ISf.CreateTeamResults(Fsdb fsdb, int[] task_ids, string taskList, int first_to_count, int team_score_size, string resultId, string title)
+		void ISf.CreateTeamResults(Fsdb fsdb, bool task_only, int[] task_ids, string taskList, CompTeamDefinition teamDef, bool ommit_attribute_name)
 		{
-			base.CreateTeamResults(fsdb, task_ids, taskList, first_to_count, team_score_size, resultId, title);
+			base.CreateTeamResults(fsdb, task_only, task_ids, taskList, teamDef, ommit_attribute_name);
 		}
 
 		ScoreFormulaParameter ISf.GetScoreFormulaParameter()
