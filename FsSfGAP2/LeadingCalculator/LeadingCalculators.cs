@@ -17,7 +17,7 @@ namespace WelviTro.FsSfGAP2.LeadingCalculator
 
     /// <summary>
     /// PWC 2012 leading coefficient: the distance left to ESS squared where the formula says so; with the PWCA 2019
-    /// rule only progress counts (the least distance left so far); with the leading time ratio it is averaged over the time.
+    /// rule only progress counts (the least distance left so far); with the leading time ratio it is taken per km of the speed section (hours per km).
     /// </summary>
     public class LeadingCalculatorPwc2012 : Gap.ILeadingCalculator
     {
@@ -30,8 +30,8 @@ namespace WelviTro.FsSfGAP2.LeadingCalculator
                 double d = sfg.Use_PWCA2019_for_LC ? least : samples[i - 1][1];
                 lc += (samples[i][0] - samples[i - 1][0]) * (sfg.Use_distance_squared_for_LC ? d * d : d);
             }
-            double hours = samples.Count > 1 ? samples[samples.Count - 1][0] - samples[0][0] : 0;
-            return sfg.Use_leading_time_ratio && hours > 0 ? lc / hours : lc;
+            double speed_section = samples.Count > 0 ? samples[0][1] : 0;
+            return sfg.Use_leading_time_ratio && speed_section > 0 ? lc / speed_section : lc;
         }
     }
 }
