@@ -41,6 +41,18 @@ namespace Tests
             return o.ToString();
         }
 
+        static readonly System.Collections.Generic.Dictionary<string, string> checked_copies = new System.Collections.Generic.Dictionary<string, string>();
+
+        /// <summary>A copy of the sample whose tasks 1 and 2 are checked (by GAP2023), made once per run.</summary>
+        public static string CheckedCopy(string fsdb = "pg.fsdb")
+        {
+            if (!checked_copies.TryGetValue(fsdb, out string template))
+                checked_copies[fsdb] = template = Checked(Checked(Copy(fsdb), 1), 2);
+            string copy = Copy(fsdb);
+            File.Copy(template, copy, true);
+            return copy;
+        }
+
         /// <summary>Checks every pilot's tracklog of the task with the plug-in.</summary>
         public static string Checked(string fsdb_file, int task_id, string plugin = "WelviTro.FsSf_GAP2023.Gap2023ScoringFormula")
         {
@@ -57,9 +69,22 @@ namespace Tests
             return (XmlElement)Fsdb.Load(fsdb_file).GetTask(task_id).SelectSingleNode("FsParticipants/FsParticipant[@id='" + pid + "']/FsResult");
         }
 
-        public static double Points(string fsdb_file, int task_id, int pid)
+        public static double Points(string fsdb_file, int task_id, int pid, string attribute = "points")
         {
-            return double.Parse(Result(fsdb_file, task_id, pid)?.GetAttribute("points") ?? "0", System.Globalization.CultureInfo.InvariantCulture);
+            return Number(Result(fsdb_file, task_id, pid)?.GetAttribute(attribute));
+        }
+
+        public static double Number(string s)
+        {
+            return double.Parse(string.IsNullOrEmpty(s) ? "0" : s, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Changes the .fsdb file: edit gets its document.</summary>
+        public static void Edit(string fsdb_file, Action<XmlDocument> edit)
+        {
+            Fsdb fsdb = Fsdb.Load(fsdb_file);
+            edit(fsdb.Doc);
+            fsdb.Save();
         }
     }
 
