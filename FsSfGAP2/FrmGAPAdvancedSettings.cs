@@ -57,7 +57,7 @@ namespace WelviTro.FsSfGAP2
         static T Add<T>(Control parent, T c, int x, int y) where T : Control
         {
             c.Location = new Point(x, y);
-            if (c is NumericUpDown n) { n.Size = new Size(60, 20); n.TextAlign = HorizontalAlignment.Right; }
+            if (c is NumericUpDown n) n.Size = new Size(60, 20);
             else c.AutoSize = true;
             parent.Controls.Add(c);
             return c;

@@ -58,7 +58,7 @@ namespace WelviTro.FsSfGAP2
         static NumericUpDown Numeric(Control parent, string label, int y, int decimals, decimal max)
         {
             parent.Controls.Add(new Label { Text = label, Location = new Point(8, y + 2), AutoSize = true });
-            NumericUpDown n = new NumericUpDown { Location = new Point(200, y), Size = new Size(80, 20), DecimalPlaces = decimals, Maximum = max, TextAlign = HorizontalAlignment.Right };
+            NumericUpDown n = new NumericUpDown { Location = new Point(200, y), Size = new Size(80, 20), DecimalPlaces = decimals, Maximum = max };
             n.Increment = decimals == 0 ? 1 : 0.1M;
             parent.Controls.Add(n);
             return n;
@@ -84,7 +84,7 @@ namespace WelviTro.FsSfGAP2
             this.ctr_fgd.Items.AddRange(new object[] { "", "none", "cess", "aatb" });
             this.ctr_fgd_reason = new TextBox { Location = new Point(293, 246), Size = new Size(111, 20) };
             this.ctr_score_back_lbl = new Label { Text = "Score-back time (min):", Location = new Point(15, 273), AutoSize = true };
-            this.ctr_score_back_time = new NumericUpDown { Location = new Point(207, 271), Size = new Size(80, 20), Maximum = 60, TextAlign = HorizontalAlignment.Right };
+            this.ctr_score_back_time = new NumericUpDown { Location = new Point(207, 271), Size = new Size(80, 20), Maximum = 60 };
             this.ctr_error_lbl = new Label { Location = new Point(9, 300), AutoSize = true, ForeColor = Color.Red };
             this.ctr_advanced = new Button { Text = "&Advanced...", Location = new Point(9, 322), Size = new Size(90, 23) };
             this.ctr_advanced.Click += new EventHandler(this.ctr_advanced_Click);
@@ -126,7 +126,8 @@ namespace WelviTro.FsSfGAP2
             ctr_score_back_lbl.Visible = ctr_score_back_time.Visible = _show_score_back;
             if (adjust_height)
             {
-                ctr_grp_alt.Location = new Point(7, _show_min_time_selection ? 202 : 154);
+                // Room for the minimum time group where a subclass shows one.
+                ctr_grp_alt.Location = new Point(7, _show_min_time_selection && Controls.ContainsKey("ctr_grp_min_time") ? 202 : 154);
             }
         }
 

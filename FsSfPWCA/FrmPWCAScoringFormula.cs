@@ -7,8 +7,8 @@ using WelviTro.FsUiElements;
 namespace WelviTro.FsSfPWCA
 {
     /// <summary>
-    /// Dialog for the PWCA scoring formula parameters. The legacy formulas up to PWC 2011 (legacyPWC2011Y)
-    /// have no choice of leading coefficient. OK stores the parameters into the formula element.
+    /// Dialog for the PWCA scoring formula parameters. The formulas from PWC 2011 on (legacyPWC2011Y) offer the
+    /// choice of leading coefficient, PWC 2009 does not. OK stores the parameters into the formula element.
     /// </summary>
     public class FrmPWCAScoringFormula : FrmDlg
     {
@@ -39,7 +39,7 @@ namespace WelviTro.FsSfPWCA
         NumericUpDown Numeric(string label, int y, int decimals, decimal max)
         {
             ctr_pwca_grp.Controls.Add(new Label { Text = label, Location = new Point(8, y + 2), AutoSize = true });
-            NumericUpDown n = new NumericUpDown { Location = new Point(200, y), Size = new Size(80, 20), DecimalPlaces = decimals, Maximum = max, TextAlign = HorizontalAlignment.Right };
+            NumericUpDown n = new NumericUpDown { Location = new Point(200, y), Size = new Size(80, 20), DecimalPlaces = decimals, Maximum = max };
             ctr_pwca_grp.Controls.Add(n);
             return n;
         }
@@ -75,7 +75,7 @@ namespace WelviTro.FsSfPWCA
             ctr_bonus_gr.Value = _sfg.Bonus_GR;
             ctr_use_distance_squared_for_lc.Checked = _sfg.Use_distance_squared_for_LC;
             ctr_use_pwca2019_for_lc.Checked = _sfg.Use_PWCA2019_for_LC;
-            ctr_use_distance_squared_for_lc.Visible = ctr_use_pwca2019_for_lc.Visible = !_legacyPWC2011Y;
+            ctr_use_distance_squared_for_lc.Visible = ctr_use_pwca2019_for_lc.Visible = _legacyPWC2011Y;
         }
 
         private void FrmPWCAScoringFormula_FormClosing(object sender, FormClosingEventArgs e)
@@ -87,7 +87,7 @@ namespace WelviTro.FsSfPWCA
             _sfg.Nom_goal = ctr_nom_goal.Value / 100;
             _sfg.Nom_launch = ctr_nom_launch.Value / 100;
             _sfg.Bonus_GR = ctr_bonus_gr.Value;
-            if (!_legacyPWC2011Y)
+            if (_legacyPWC2011Y)
             {
                 _sfg.Use_distance_squared_for_LC = ctr_use_distance_squared_for_lc.Checked;
                 _sfg.Use_PWCA2019_for_LC = ctr_use_pwca2019_for_lc.Checked;

@@ -60,5 +60,38 @@ namespace Tests
             Assert.False(WithDialog(() => sf.EditScoreFormula(clone, 2, true), f => All<NumericUpDown>(f)[0].Value += 1, ok: false));
             Assert.Equal(before, clone.OuterXml);
         }
+    
+
+        [Fact]
+        public void AdvancedPresetsSetTheDisciplinesValues()
+        {
+            Fsdb fsdb = Fsdb.Load(Sample.Copy());
+            XmlElement clone = (XmlElement)fsdb.ScoreFormula.CloneNode(true);
+            Func<string, bool> edit = preset => WithDialog(() => Sample.Plugin(fsdb, "WelviTro.FsSf_GAP2016.Sf").EditScoreFormula(clone, 2, true), f =>
+                WithDialog(() => { All<Button>(f).First(b => b.Text == "&Advanced...").PerformClick(); return 0; },
+                    a => All<Button>(a).First(b => b.Text == preset).PerformClick()));
+            Assert.True(edit("Hang gliding"));
+            Assert.Equal(new[] { "5", "2", "1", "1", "0.005" }, new[] { "bonus_gr", "jump_the_gun_factor", "use_difficulty_for_distance_points", "use_arrival_position_points", "turnpoint_radius_tolerance" }.Select(clone.GetAttribute));
+            Assert.True(edit("Paragliding"));
+            Assert.Equal(new[] { "4", "0", "0" }, new[] { "bonus_gr", "jump_the_gun_factor", "use_difficulty_for_distance_points" }.Select(clone.GetAttribute));
+        }
+
+        [Fact]
+        public void OkRequiresTheFinalGlideDeceleratorAndAReasonForNone()
+        {
+            Fsdb fsdb = Fsdb.Load(Sample.Copy());
+            XmlElement clone = (XmlElement)fsdb.ScoreFormula.CloneNode(true);
+            Assert.True(WithDialog(() => Sample.Plugin(fsdb, "WelviTro.FsSf_GAP2014.Sf").EditScoreFormula(clone, 2, true), f =>
+            {
+                f.AcceptButton.PerformClick();
+                Assert.True(f.Visible);
+                All<ComboBox>(f)[0].SelectedItem = "none";
+                f.AcceptButton.PerformClick();
+                Assert.True(f.Visible);
+                f.Controls.OfType<TextBox>().First(t => t.Visible).Text = "weak conditions";
+            }));
+            Assert.Equal("none", clone.GetAttribute("final_glide_decelerator"));
+            Assert.Equal("weak conditions", clone.GetAttribute("final_glide_decelerator_reason"));
+        }
     }
 }
