@@ -120,6 +120,7 @@ namespace WelviTro.FsSfGAP2
             int n = tps.Count, ss = td.SsTpNo - 1, es = td.EsTpNo - 1;
             double tol = (double)sfg.GetTurnpointRadiusTolerance(fsdb.FaiSanctioning);
             _min_abs_tolerance = (double)sfg.Turnpoint_radius_min_abs_tolerance;
+            _ess_cone = sfg.Use_CESS || sfg.Final_glide_decelerator == "cess" ? (double)sfg.ESS_incline_ratio : 0;
             double task_distance = RouteDistance(td, null, 0, n);
             FsTaskDefinition.Turnpoint goal = tps[n - 1];
             Func<Fsdb.Fix, double> alt = f => sfg.Scoring_altitude == "QNH" ? f.AltBaro : f.AltGps;
@@ -141,7 +142,7 @@ namespace WelviTro.FsSfGAP2
                     bool was_in = Inside(fixes[i - 1], tps[ss], tol), is_in = Inside(f, tps[ss], tol);
                     if (td.SsEnter ? !was_in && is_in : was_in && !is_in) { started = f; lc.Clear(); }
                 }
-                while (target < n && Reached(td, target, fixes, i, tol, sfg.Use_semi_circle_control_zone_for_goal_line) && (!after_stop || target == n - 1))
+                while (target < n && Reached(td, target, fixes, i, tol, sfg.Use_semi_circle_control_zone_for_goal_line, target == es ? alt(f) - goal.Altitude : 0) && (!after_stop || target == n - 1))
                 {
                     if (target == ss) started = f;
                     if (target == es && started != null) ess = f;
@@ -196,16 +197,19 @@ namespace WelviTro.FsSfGAP2
         /// <summary>Tolerance in metres: the formula's fraction of the radius, at least its minimum absolute tolerance.</summary>
         double _min_abs_tolerance;
 
-        bool Inside(Fsdb.Fix f, FsTaskDefinition.Turnpoint tp, double tol)
+        /// <summary>Metres the ESS cylinder grows per metre above goal: a cone (CESS), where the formula uses it.</summary>
+        double _ess_cone;
+
+        bool Inside(Fsdb.Fix f, FsTaskDefinition.Turnpoint tp, double tol, double cone_height = 0)
         {
-            return Distance(f.Lat, f.Lon, tp.Lat, tp.Lon) * 1000 <= tp.Radius + Math.Max(tp.Radius * tol, _min_abs_tolerance);
+            return Distance(f.Lat, f.Lon, tp.Lat, tp.Lon) * 1000 <= tp.Radius + Math.Max(tp.Radius * tol, _min_abs_tolerance) + Math.Max(0, cone_height) * _ess_cone;
         }
 
         /// <summary>
         /// A turnpoint is reached inside its cylinder; the start cylinder by the crossing in its direction; a goal line
         /// by a fix past the line within its half length, or inside the semicircle behind it where the formula uses that control zone.
         /// </summary>
-        bool Reached(FsTaskDefinition td, int target, List<Fsdb.Fix> fixes, int i, double tol, bool semi_circle)
+        bool Reached(FsTaskDefinition td, int target, List<Fsdb.Fix> fixes, int i, double tol, bool semi_circle, double above_goal)
         {
             FsTaskDefinition.Turnpoint tp = td.Turnpoints[target];
             Fsdb.Fix f = fixes[i];
@@ -214,7 +218,7 @@ namespace WelviTro.FsSfGAP2
                 bool was_in = i > 0 && Inside(fixes[i - 1], tp, tol), is_in = Inside(f, tp, tol);
                 return td.SsEnter ? !was_in && is_in : was_in && !is_in;
             }
-            if (!(td.GoalIsLine && target == td.Turnpoints.Count - 1 && target > 0)) return Inside(f, tp, tol);
+            if (!(td.GoalIsLine && target == td.Turnpoints.Count - 1 && target > 0)) return Inside(f, tp, tol, above_goal);
             FsTaskDefinition.Turnpoint prev = td.Turnpoints[target - 1];
             double d = Distance(tp.Lat, tp.Lon, f.Lat, f.Lon);
             double angle = Bearing(tp.Lat, tp.Lon, f.Lat, f.Lon) - Bearing(prev.Lat, prev.Lon, tp.Lat, tp.Lon);

@@ -189,6 +189,11 @@ namespace WelviTro.FsSfGAP2
                 CalculateBonusDistance(t.Definition, xe_pfd, p);
             }
             Fsdb.GetCalculatedSsAndEs(p.Started, finished, t.Definition.StartGates, sfg.Jump_the_gun_factor, out Time ss, out Time es);
+            if (es != null && sfg.Final_glide_decelerator == "aatb")
+            {
+                // Arrival altitude time bonus: AATB_factor seconds off the speed section time per metre above goal at ESS.
+                es = es.AddSeconds(-(double)sfg.AATB_factor * Math.Max(0, alt));
+            }
             p.Result.Started_ss = ss;
             p.Result.Finished_ss = es;
             if (p.Started != null && t.Definition.StartGates.Length > 0 && p.Started.CompareTo(t.Definition.StartGates[0]) < 0 && ss != null)

@@ -67,6 +67,8 @@ namespace WelviTro.FsFsdb
             _use_proportional_leading_weight_if_nobody_in_goal = true;
             _use_distance_squared_for_lc = true;
             _use_pwca2019_for_lc = true;
+            _ess_incline_ratio = 5;
+            _aatb_factor = 1;
             _final_glide_decelerator = "none";
             _final_glide_decelerator_reason = "";
             _scoring_altitude = "GPS";

@@ -80,6 +80,15 @@ namespace Tests
         }
 
         [Fact]
+        public void ConicalEssIsReachedEarlierFromHigh()
+        {
+            string fsdb = Sample.Copy();
+            string cylinder = FlightData(fsdb, 1, 1).GetAttribute("finished_ss");
+            SetFormula(fsdb, "final_glide_decelerator", "cess");
+            Assert.True(string.CompareOrdinal(FlightData(fsdb, 1, 1).GetAttribute("finished_ss"), cylinder) < 0);
+        }
+
+        [Fact]
         public void LandingIsWhereThePilotStaysStillOrTheLastFix()
         {
             string fsdb = Sample.Copy();

@@ -75,6 +75,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ArrivalAltitudeTimeBonusShortensTheSpeedSection()
+        {
+            string fsdb = Scored(Sample.CheckedCopy(), Gap2023);
+            double hours = Sample.Points(fsdb, 1, 2, "ss_time_dec_hours");
+            Sample.Edit(fsdb, d => ((XmlElement)d.SelectSingleNode("//FsCompetition/FsScoreFormula")).SetAttribute("final_glide_decelerator", "aatb"));
+            double above_goal = Sample.Number(((XmlElement)WelviTro.FsFsdb.Fsdb.Load(fsdb).GetTask(1).SelectSingleNode("FsParticipants/FsParticipant[@id='2']/FsFlightData")).GetAttribute("altitude_above_goal_at_ess"));
+            Assert.Equal(hours - above_goal / 3600, Sample.Points(Scored(fsdb, Gap2023), 1, 2, "ss_time_dec_hours"), 4); // 1 s a metre
+        }
+
+        [Fact]
         public void StoppedTaskScoresBonusDistanceOfPilotsStillFlying()
         {
             string fsdb = Scored(Sample.CheckedCopy(), Gap2023, 2);
