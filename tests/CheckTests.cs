@@ -89,6 +89,25 @@ namespace Tests
         }
 
         [Fact]
+        public void NoFixInTheFirstTurnpointCountsOnlyWhereIgnored()
+        {
+            string fsdb = Sample.Copy();
+            Sample.Edit(fsdb, d => ((XmlElement)d.SelectSingleNode("//FsTask[@id='1']//FsTurnpoint[1]")).SetAttribute("lat", "45.95"));
+            Assert.Equal("0", FlightData(fsdb, 1, 1).GetAttribute("distance"));
+            Sample.Edit(fsdb, d => d.DocumentElement["FsCompetition"].SetAttribute("ignore_missing_tracklogpoints_inside_first_turnpoint", "1"));
+            Assert.NotEqual("", FlightData(fsdb, 1, 1).GetAttribute("finished_task"));
+        }
+
+        [Fact]
+        public void AltitudesAsTheScoringAltitudeSays()
+        {
+            string fsdb = Sample.Copy();
+            int gps = int.Parse(FlightData(fsdb, 1, 2).GetAttribute("altitude_above_goal_at_ess"));
+            SetFormula(fsdb, "scoring_altitude", "QNH");
+            Assert.Equal(gps - 30, int.Parse(FlightData(fsdb, 1, 2).GetAttribute("altitude_above_goal_at_ess"))); // the sample's pressure altitude is 30 m lower
+        }
+
+        [Fact]
         public void LandingIsWhereThePilotStaysStillOrTheLastFix()
         {
             string fsdb = Sample.Copy();
