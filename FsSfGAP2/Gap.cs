@@ -32,7 +32,6 @@ namespace WelviTro.FsSfGAP2
         /// <summary>The task being scored.</summary>
         public class Task
         {
-            public XmlElement Xe;
             public FsTaskDefinition Definition;
             public FsTaskState State;
             public ScoreFormulaParameter Sfg;
@@ -120,7 +119,7 @@ namespace WelviTro.FsSfGAP2
             FsTaskDefinition td = new FsTaskDefinition(xe_td);
             FsTaskState ts = new FsTaskState((XmlElement)xe_task_clone.SelectSingleNode("FsTaskState"));
             cb_modScoreFormulaParameters(ref sfg, ref td);
-            Task t = _task = new Task { Xe = xe_task_clone, Definition = td, State = ts, Sfg = sfg, Sp = new FsTaskScoreParams() };
+            Task t = _task = new Task { Definition = td, State = ts, Sfg = sfg, Sp = new FsTaskScoreParams() };
             List<Participant> ps = new List<Participant>();
             foreach (XmlElement xe_p in xe_task_clone.SelectNodes("FsParticipants/FsParticipant"))
             {
@@ -159,8 +158,7 @@ namespace WelviTro.FsSfGAP2
         Participant ReadParticipant(Task t, XmlElement xe_p)
         {
             Participant p = new Participant { Xe = xe_p };
-            Util.ParseInt(xe_p.GetAttribute("id"), out p.Id);
-            p.Result.id = p.Id;
+            Util.ParseInt(xe_p.GetAttribute("id"), out p.Result.id);
             XmlElement xe_pfd = (XmlElement)xe_p.SelectSingleNode("FsFlightData");
             XmlElement xe_pen = (XmlElement)xe_p.SelectSingleNode("FsResultPenalty");
             if (xe_pen != null)
@@ -199,15 +197,15 @@ namespace WelviTro.FsSfGAP2
             if (p.Started != null && t.Definition.StartGates.Length > 0 && p.Started.CompareTo(t.Definition.StartGates[0]) < 0 && ss != null)
             {
                 // Jump the gun: each second early costs jump_the_gun_factor points; beyond jump_the_gun_max seconds the start is not valid.
-                p.JumpTheGunSeconds = -p.Started.Hours(t.Definition.StartGates[0]) * 3600;
-                if (p.JumpTheGunSeconds > sfg.Jump_the_gun_max)
+                double early = -p.Started.Hours(t.Definition.StartGates[0]) * 3600;
+                if (early > sfg.Jump_the_gun_max)
                 {
                     p.Result.Started_ss = null;
                     p.Distance = 0;
                 }
                 else
                 {
-                    p.Result.Penalty_points += p.JumpTheGunSeconds * sfg.Jump_the_gun_factor;
+                    p.Result.Penalty_points += early * sfg.Jump_the_gun_factor;
                 }
             }
             p.Distance = Math.Max(p.Distance, (double)sfg.Min_dist);
@@ -258,8 +256,7 @@ namespace WelviTro.FsSfGAP2
             sp.Day_quality = dq_factor > 0 ? dq * dq_factor : dq;
 
             CalculateWeights(sp, sfg);
-            FsTaskScoreParams sp_available = CalculateAvailablePoints(sp);
-            sp = sp_available;
+            sp = CalculateAvailablePoints(sp);
 
             bool use_difficulty = sfg.Use_difficulty_for_distance_points;
             DistanceScoreData100m[] dsd100ms = DistanceDifficulty(flying, sp.best_dist);

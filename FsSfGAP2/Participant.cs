@@ -7,13 +7,11 @@ namespace WelviTro.FsSfGAP2
     /// <summary>A pilot of the task being scored, read from the task's FsParticipant and its FsFlightData.</summary>
     public class Participant
     {
-        public int Id;
         public XmlElement Xe;
         public bool Flying;
         public bool Goal;
         public Time Started;
         public double LeadingCoefficient;
-        public double JumpTheGunSeconds;
         public bool Landed_before_stop { get; set; }
         public double RealDistance { get; set; }
         public double Distance { get; set; }

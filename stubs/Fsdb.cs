@@ -201,7 +201,6 @@ namespace WelviTro.FsFsdb
         }
 
         public bool IsStopped { get { return State == "STOPPED"; } }
-        public bool IsCancelled { get { return State == "CANCELLED"; } }
 
         /// <summary>The time up to which a stopped task is scored: the stop less the score-back time (minutes).</summary>
         public Time ScoredUntil { get { return IsStopped && StopTime != null ? StopTime.AddSeconds(-60 * ScoreBackTime) : null; } }
