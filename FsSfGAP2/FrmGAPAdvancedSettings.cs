@@ -58,6 +58,7 @@ namespace WelviTro.FsSfGAP2
         {
             c.Location = new Point(x, y);
             if (c is NumericUpDown n) n.Size = new Size(60, 20);
+            else if (c is CheckBox) c.Size = new Size(TextRenderer.MeasureText(c.Text, c.Font).Width + 24, 20); // AutoSize does not widen a CheckBox under mono
             else c.AutoSize = true;
             parent.Controls.Add(c);
             return c;

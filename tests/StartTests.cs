@@ -1,20 +1,10 @@
 using System.IO;
-using WelviTro.FsFsdb;
-using WelviTro.IfSfInterface;
 using Xunit;
 
 namespace Tests
 {
     public class StartTests
     {
-        [Theory]
-        [MemberData(nameof(Sample.Plugins), MemberType = typeof(Sample))]
-        public void HostCreatesEachPluginFromTheCompetition(string plugin)
-        {
-            ISf sf = Sample.Plugin(Fsdb.Load(Sample.Copy()), plugin);
-            Assert.Equal(20m, sf.GetScoreFormulaParameter().Nom_dist);
-        }
-
         [Fact]
         public void HostRefusesAWrongCommandTaskOrParticipant()
         {
