@@ -186,7 +186,7 @@ namespace WelviTro.FsSf_PWC2008
 					fsResult.Time_points = PilotTimepoints * dayQuality;
 
 					Distancepoints = Math.Pow(Math.Max(distance, min_dist_to_validation_dist) / Math.Min(task_distance, best_dist),
-						 1.5 - no_of_pilots_in_goal / (2 * no_of_pilots_in_comp)) * (1000.0 - Timepoints);
+						 1.5 - no_of_pilots_in_goal * 1.0 / (2 * no_of_pilots_in_comp)) * (1000.0 - Timepoints);
 
 					fsResult.Distance_points = Distancepoints * dayQuality;
 				}
@@ -310,7 +310,7 @@ namespace WelviTro.FsSf_PWC2008
 			XmlNodeList xmlNodes = xe_sf.OwnerDocument.SelectNodes("//@turnpoint_radius_tolerance");
 			foreach(XmlNode xmlNode in xmlNodes)
 			{
-				xmlNode.Value = turnpoint_radius_tolerance.ToString();
+				xmlNode.Value = turnpoint_radius_tolerance.ToString(NFI);
 			}
 		}
 
