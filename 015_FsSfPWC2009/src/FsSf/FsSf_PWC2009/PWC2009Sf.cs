@@ -66,8 +66,8 @@ namespace WelviTro.FsSf_PWC2009
             XmlElement xe_Result = xe_task_clone.SelectSingleNode(xpath) as XmlElement;
             double day_quality = 0;
             Util.ParseDouble(xe_Result.GetAttribute("day_quality"), out day_quality);
-            // only act if it's 0.
-            if (day_quality == 0D)
+            // only act if it's 0 and the task was scored.
+            if (ret && day_quality == 0D)
             {
                 // winners points
                 double winner_points = 0;
@@ -128,6 +128,7 @@ namespace WelviTro.FsSf_PWC2009
                     C_Version);
 
             dr = frmSf.ShowDialog();
+            frmSf.Dispose();
 
             if (dr != DialogResult.OK)
             {
