@@ -11,7 +11,7 @@ using System.Windows.Forms;
 
 namespace WelviTro.FsSf_PWC2017
 {
-    public class FormulaScorer : WelviTro.FsSf_PWC2019.PWC2019Legacy, ISf
+    public class FormulaScorer : PWC2017Legacy, ISf
     {
         static FormulaScorer()
         {
@@ -20,15 +20,16 @@ namespace WelviTro.FsSf_PWC2017
 
         public FormulaScorer(bool useTracklogFilter, bool useLegacyLandingDetection, bool ignoreMissingTracklogpointsInsideFirstTurnpoint, bool writeTimeDistanceGraphToFile, XmlElement xe_SfScoringFormula, int fai_sanctioning, bool is_pg_comp)
             : base(useTracklogFilter, useLegacyLandingDetection, ignoreMissingTracklogpointsInsideFirstTurnpoint, writeTimeDistanceGraphToFile,
-                  (xe_SfScoringFormula == null ? null : new WelviTro.FsSf_PWC2019.PWC2019LegacyScoringFormulaParameter(xe_SfScoringFormula, is_pg_comp)))
+                  (xe_SfScoringFormula == null ? null : new PWC2017LegacyScoringFormulaParameter(xe_SfScoringFormula, is_pg_comp)))
         {
         }
 
         public bool EditScoreFormula(XmlElement xe_sf_clone, int fai_sanctioning, bool is_pg_comp)
         {
-            PWC2019LegacyScoringFormulaParameter sffg = new WelviTro.FsSf_PWC2019.PWC2019LegacyScoringFormulaParameter(xe_sf_clone, is_pg_comp);
+            PWC2017LegacyScoringFormulaParameter sffg = new PWC2017LegacyScoringFormulaParameter(xe_sf_clone, is_pg_comp);
             FrmPWCA2017ScoringFormula f = new FrmPWCA2017ScoringFormula(sffg, C_Version);
             DialogResult dr = f.ShowDialog();
+            f.Dispose();
             if (dr != DialogResult.OK)
             {
                 return false;
