@@ -116,6 +116,31 @@ namespace Tests
             Sample.Edit(fsdb, d => ((XmlElement)d.SelectSingleNode("//FsCompetition/FsScoreFormula")).RemoveAttribute("day_quality"));
             double factor = (winner - 200) * (1200 - winner) / 250000;
             Assert.InRange(Sample.Points(Scored(fsdb, pwc2009), 1, 1), winner * factor - 0.5, winner * factor + 0.5);
+            System.IO.StringWriter o = new System.IO.StringWriter();
+            Assert.Equal(1, FsHost.Program.Run(new[] { Sample.Copy(), pwc2009, "score", "1" }, o)); // no tracklog checked: the failure stays one
+            Assert.Contains("no pilots flying", o.ToString());
+        }
+
+        [Fact]
+        public void Pwc2008DistanceExponentFallsWithTheGoalRatio()
+        {
+            string fsdb = Scored(Sample.CheckedCopy(), "WelviTro.FsSf_PWC2008.PwcScoringFormula");
+            // Dan and Eve landed out: their distance points differ by the ratio of their distances to the power 1.5 - goal / (2 * pilots)
+            double exponent = Math.Log(Sample.Points(fsdb, 1, 4, "distance_points") / Sample.Points(fsdb, 1, 5, "distance_points"))
+                / Math.Log(Sample.Points(fsdb, 1, 4, "distance") / Sample.Points(fsdb, 1, 5, "distance"));
+            Assert.Equal(1.5 - 2.0 / (2 * 6), exponent, 4); // 2 of the 6 pilots in goal
+        }
+
+        [Fact]
+        public void Pwc2017GivesArrivalPointsByAltitudeWhereEssIsGoal()
+        {
+            const string pwc2017 = "WelviTro.FsSf_PWC2017.FormulaScorer";
+            Assert.Equal(0, Sample.Points(Scored(Sample.CheckedCopy(), pwc2017), 1, 1, "arrival_points"));
+            string fsdb = Sample.Copy();
+            Sample.Edit(fsdb, d => ((XmlElement)d.SelectSingleNode("//FsTask[@id='1']/FsTaskDefinition")).SetAttribute("es", "5"));
+            Scored(Sample.Checked(fsdb, 1, pwc2017), pwc2017);
+            double anna = Sample.Points(fsdb, 1, 1, "arrival_points"), ben = Sample.Points(fsdb, 1, 2, "arrival_points");
+            Assert.True(anna > ben && ben > 0, anna + " " + ben); // Anna arrived 200 m above goal, Ben 100 m
         }
     }
 }
