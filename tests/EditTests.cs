@@ -51,6 +51,15 @@ namespace Tests
         }
 
         [Fact]
+        public void EditTakesTheCompetitionsDiscipline()
+        {
+            Fsdb fsdb = Fsdb.Load(Sample.Copy("hg.fsdb"));
+            XmlElement clone = (XmlElement)fsdb.ScoreFormula.CloneNode(true);
+            Assert.True(WithDialog(() => Sample.Plugin(fsdb, "WelviTro.FsSf_PWC2019.ScoringFormula2019").EditScoreFormula(clone, fsdb.FaiSanctioning, fsdb.IsPgComp), f => { }));
+            Assert.Equal("5", clone.GetAttribute("bonus_gr")); // hang gliding's default
+        }
+
+        [Fact]
         public void CancelLeavesTheElement()
         {
             Fsdb fsdb = Fsdb.Load(Sample.Copy());

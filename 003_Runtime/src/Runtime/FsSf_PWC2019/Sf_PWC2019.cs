@@ -127,7 +127,7 @@ string title)
         public bool EditScoreFormula(XmlElement xe_sf_clone, int fai_sanctioning, bool is_pg_comp)
         {
             FrmPWCA2019ScoringFormula f = new FrmPWCA2019ScoringFormula(
-                new PWC2023LegacyScoringFormulaParameter(xe_sf_clone, 0, true),
+                new PWC2023LegacyScoringFormulaParameter(xe_sf_clone, fai_sanctioning, is_pg_comp),
                 C_Version);
 
             if (f.ShowDialog() != DialogResult.OK)
