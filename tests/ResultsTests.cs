@@ -79,8 +79,17 @@ namespace Tests
             string file = Sample.Copy();
             Sample.Edit(file, d => ((XmlElement)d.SelectSingleNode("//FsCompetition/FsScoreFormula")).SetAttribute("turnpoint_radius_tolerance", "0.002"));
             Assert.Contains("turnpoint_radius_tolerance=0.002", Sample.Host(file, Gap2023, "sanction", "2")); // the formula's own
-            Assert.Contains("turnpoint_radius_tolerance=0.001", Sample.Host(file, Gap2023, "sanction", "1"));
-            Assert.Contains("turnpoint_radius_tolerance=0.005", Sample.Host(file, "WelviTro.FsSf_GAP2016.Sf", "sanction", "1"));
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE"); // a decimal comma
+            try
+            {
+                foreach (string sf in new[] { "WelviTro.FsSf_GAP2016.Sf", "WelviTro.FsSf_LINEAR.LinearScoring", "WelviTro.FsSf_PWC2008.PwcScoringFormula" })
+                {
+                    Assert.Contains("turnpoint_radius_tolerance=0.001", Sample.Host(file, Gap2023, "sanction", "1"));
+                    Assert.Contains("turnpoint_radius_tolerance=0.005", Sample.Host(file, sf, "sanction", "1"));
+                }
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
         }
 
         [Fact]

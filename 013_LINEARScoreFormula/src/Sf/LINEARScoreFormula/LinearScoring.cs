@@ -245,7 +245,9 @@ namespace WelviTro.FsSf_LINEAR
 		public bool EditScoreFormula(XmlElement xe_sf_clone, int fai_sanctioning, bool is_pg_comp)
 		{
 			FrmScoringFormula frm = new FrmScoringFormula(xe_sf_clone);
-			if (frm.ShowDialog() != DialogResult.OK)
+			DialogResult dr = frm.ShowDialog();
+			frm.Dispose();
+			if (dr != DialogResult.OK)
 			{
 				return false;
 			}
@@ -284,7 +286,7 @@ namespace WelviTro.FsSf_LINEAR
 			XmlNodeList xmlNL = xe_sf.OwnerDocument.SelectNodes("//@turnpoint_radius_tolerance");
 			foreach (XmlNode xmlN in xmlNL)
 			{
-				xmlN.Value = d.ToString();
+				xmlN.Value = d.ToString(NFI);
 			}
 		}
 //		IfSfInterface.ISf methods -------------------

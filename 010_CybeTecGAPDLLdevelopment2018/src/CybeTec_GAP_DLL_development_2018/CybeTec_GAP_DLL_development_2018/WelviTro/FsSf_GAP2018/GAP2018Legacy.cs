@@ -15,7 +15,7 @@ namespace WelviTro.FsSf_GAP2018
 			Decimal new_tolerance = .005M;
 			foreach (XmlNode xa in xe_sf.OwnerDocument.SelectNodes("//@turnpoint_radius_tolerance"))
 			{
-				xa.Value = new_tolerance.ToString();
+				xa.Value = new_tolerance.ToString(NFI);
 			}
 		}
 	}
