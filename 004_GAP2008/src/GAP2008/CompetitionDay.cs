@@ -69,6 +69,7 @@ namespace WelviTro.FsSf_GAP2008
                 InitParameter();
                 InitUI(false);
             }
+            frm.Dispose();
         }
 
     }
@@ -87,7 +88,9 @@ namespace WelviTro.FsSf_GAP2008
 
             FrmGAP2008ScoringFormula frm = new FrmGAP2008ScoringFormula(new GAP2008ScoringFormulaParameter(xe_sf_clone, is_pg_comp), C_Version, is_pg_comp);
 
-            if (frm.ShowDialog() != DialogResult.OK)
+            DialogResult dr = frm.ShowDialog();
+            frm.Dispose();
+            if (dr != DialogResult.OK)
             {
                 return false;
             }

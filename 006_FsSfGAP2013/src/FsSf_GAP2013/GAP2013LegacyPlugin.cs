@@ -30,7 +30,9 @@ namespace WelviTro.FsSf_GAP2013
         {
             FrmGAP2013ScoringFormula f = new FrmGAP2013ScoringFormula(new WelviTro.FsSf_GAP2014.GAP2014LegacyScoringFormulaParameter(xe_sf_clone, is_pg_comp), C_Version, is_pg_comp);
 
-            if (f.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            System.Windows.Forms.DialogResult dr = f.ShowDialog();
+            f.Dispose();
+            if (dr != System.Windows.Forms.DialogResult.OK)
             {
                 return false;
             }

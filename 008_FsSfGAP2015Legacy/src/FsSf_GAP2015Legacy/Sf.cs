@@ -40,7 +40,9 @@ namespace WelviTro.FsSf_GAP2015 {
                 C_Version,
                 is_pg_comp);
 
-            if (f.ShowDialog() != DialogResult.OK) {
+            DialogResult dr = f.ShowDialog();
+            f.Dispose();
+            if (dr != DialogResult.OK) {
                 return false;
             }
 

@@ -18,7 +18,9 @@ namespace WelviTro.FsSf_GAP2023
     public bool EditScoreFormula(XmlElement xml, int fai_sanctioning, bool is_pg_comp)
     {
       FrmGAP2023ScoringFormula frm = new FrmGAP2023ScoringFormula(new GAP2025LegacyScoringFormulaParameter(xml), C_Version);
-      if (frm.ShowDialog() != DialogResult.OK)
+      DialogResult dr = frm.ShowDialog();
+      frm.Dispose();
+      if (dr != DialogResult.OK)
       {
         return false;
       }

@@ -43,7 +43,9 @@ namespace WelviTro.FsSf_GAP2011 {
 
       //create a new instance of FrmGAP2011ScoringFormula to allow use of methods.
       FrmGAP2011ScoringFormula frm = new FrmGAP2011ScoringFormula(new FsSf_GAP2013.GAP2013LegacyScoringFormulaParameter(xe_sf_clone, is_pg_comp), C_Version, is_pg_comp);
-      if (frm.ShowDialog() != System.Windows.Forms.DialogResult.OK) {
+      System.Windows.Forms.DialogResult dr = frm.ShowDialog();
+      frm.Dispose();
+      if (dr != System.Windows.Forms.DialogResult.OK) {
         return false;
       }
 

@@ -25,6 +25,7 @@ namespace WelviTro.FsSf_GAP2016
                 InitParameter();
                 InitUI(false);
             }
+            f.Dispose();
         }
     }
 }
