@@ -53,6 +53,7 @@ namespace WelviTro.FsSfGAP2
             InitParameter();
             InitUI(true);
             FormClosing += new FormClosingEventHandler(FrmGAPScoringFormula_FormClosing);
+            Layout += (s, e) => ctr_advanced.Top = ctr_ok.Top; // in the row of OK and Cancel, where a subclass shortens the dialog too
         }
 
         static NumericUpDown Numeric(Control parent, string label, int y, int decimals, decimal max)
