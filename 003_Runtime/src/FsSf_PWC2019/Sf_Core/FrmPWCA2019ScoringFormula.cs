@@ -3,7 +3,7 @@ using WelviTro.FsSfPWCA;
 
 namespace WelviTro.FsSf_PWC2019
 {
-    partial class FrmPWCA2019ScoringFormula : FrmPWCAScoringFormula
+    class FrmPWCA2019ScoringFormula : FrmPWCAScoringFormula
     {
         public FrmPWCA2019ScoringFormula(PWC2023LegacyScoringFormulaParameter sfg, string version) : base(sfg, version, true) 
         {

@@ -22,8 +22,4 @@ namespace WelviTro.FsSf_PWC2019
         {
         }
     }
-    
-    public partial class PWC2019LegacyScoringFormulaParameter : PWC2023LegacyScoringFormulaParameter
-    {
-    }
 }

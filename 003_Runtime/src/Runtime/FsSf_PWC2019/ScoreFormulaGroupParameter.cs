@@ -3,7 +3,7 @@ using WelviTro.FsSf_PWC2023;
 
 namespace WelviTro.FsSf_PWC2019
 {
-    public partial class PWC2019LegacyScoringFormulaParameter : PWC2023LegacyScoringFormulaParameter
+    public class PWC2019LegacyScoringFormulaParameter : PWC2023LegacyScoringFormulaParameter
     {
         public PWC2019LegacyScoringFormulaParameter(XmlElement xe_t, bool is_pg_comp = true)
             :base(xe_t, 0, is_pg_comp)
