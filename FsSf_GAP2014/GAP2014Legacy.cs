@@ -37,9 +37,9 @@ namespace WelviTro.FsSf_GAP2014
         protected override double CalcStopValidity(ScoreFormulaParameter sfg, Time last_ss_start, Time stop_time, double best_dist, double launch_to_ess_dist, double avg_distance, double stdev_distance, int no_of_pilots_landed_before_stop, int no_of_pilots_flying, int no_of_pilots_reaching_goal, bool stopped)
         {
             double v = 1.0;
-            if (no_of_pilots_reaching_goal == 0 & stopped)
+            if (no_of_pilots_reaching_goal == 0 && stopped)
             {
-                v = (double)(double)((GAP2014LegacyScoringFormulaParameter)sfg).Task_stopped_factor;
+                v = (double)((GAP2014LegacyScoringFormulaParameter)sfg).Task_stopped_factor;
             }
             return v;
         }
@@ -51,7 +51,7 @@ namespace WelviTro.FsSf_GAP2014
 
         protected override double AdjustDayQualityIfNoPilotsInGoal(double day_quality, ScoreFormulaParameter sfg)
         {
-            return day_quality * (double)(double)((GAP2014LegacyScoringFormulaParameter)sfg).No_pilots_in_goal_factor;
+            return day_quality * (double)((GAP2014LegacyScoringFormulaParameter)sfg).No_pilots_in_goal_factor;
         }
 
         public override int GetForcedScoreBackTime(bool is_pg_comp, ListBox.ObjectCollection start_gates)

@@ -6,7 +6,7 @@ namespace WelviTro.FsSf_GAP2016
     public class FrmGAP2016LegacyAdvancedSettings : FrmGAP2018LegacyAdvancedSettings
     {
         public FrmGAP2016LegacyAdvancedSettings(GAP2016LegacyScoringFormulaParameter sfg, string version, bool is_pg_comp)
-            : base((GAP2018LegacyScoringFormulaParameter)sfg, version, is_pg_comp)
+            : base(sfg, version, is_pg_comp)
         {}
 
         protected override void InitControls()

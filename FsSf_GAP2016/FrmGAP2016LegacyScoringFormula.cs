@@ -7,7 +7,7 @@ namespace WelviTro.FsSf_GAP2016
     public class FrmGAP2016LegacyScoringFormula : FrmGAP2018LegacyScoringFormula
     {
         public FrmGAP2016LegacyScoringFormula(GAP2016LegacyScoringFormulaParameter sfg, string version, bool is_pg_comp, bool use_nom_launch = true, bool use_2011_quality_devaluation_factors = false) :
-            base((GAP2018LegacyScoringFormulaParameter)sfg, version, is_pg_comp, use_nom_launch, use_2011_quality_devaluation_factors)
+            base(sfg, version, is_pg_comp, use_nom_launch, use_2011_quality_devaluation_factors)
         {
             ctr_grp_alt.Visible = false;
             rb_gps.Visible = false;

@@ -14,7 +14,7 @@ namespace WelviTro.FsSf_GAP2018
         protected override void ctr_advanced_Click(object sender, EventArgs e)
 		{
 			SetFsScoreFormula();
-			FrmGAP2018LegacyAdvancedSettings f = new FrmGAP2018LegacyAdvancedSettings((GAP2018LegacyScoringFormulaParameter)(object)_sfg, _version, _is_pg_comp);
+			FrmGAP2018LegacyAdvancedSettings f = new FrmGAP2018LegacyAdvancedSettings((GAP2018LegacyScoringFormulaParameter)_sfg, _version, _is_pg_comp);
 			if (f.ShowDialog() == DialogResult.OK)
 			{
 				InitParameter();

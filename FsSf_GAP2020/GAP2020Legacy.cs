@@ -197,7 +197,7 @@ namespace WelviTro.FsSf_GAP2020
             ctr_TpRadiusErrorMargin_lbl2.Visible = false;
             ctr_TpRadiusErrorMargin_lbl1.Visible = false;
             ctr_TpRadiusErrorMargin.Visible = false;
-            ctr_TpRadiusErrorMargin.Value = (decimal)0.5;
+            ctr_TpRadiusErrorMargin.Value = .5M;
 
             ctr_TpRadiusMinAbsTolerance_lbl1.Visible = false;
             ctr_TpRadiusMinAbsTolerance_lbl2.Visible = false;
@@ -208,19 +208,19 @@ namespace WelviTro.FsSf_GAP2020
         protected override void ctr_gap_official_btn_Click(object sender, EventArgs e)
         {
             base.ctr_gap_official_btn_Click(sender, e);
-            ctr_TpRadiusErrorMargin.Value = (decimal)0.5;
+            ctr_TpRadiusErrorMargin.Value = .5M;
         }
 
         protected override void ctr_paragliding_settings_Click(object sender, EventArgs e)
         {
             base.ctr_paragliding_settings_Click(sender, e);
-            ctr_TpRadiusErrorMargin.Value = (decimal)0.5;
+            ctr_TpRadiusErrorMargin.Value = .5M;
         }
 
         protected override void ctr_hanggliding_settings_Click(object sender, EventArgs e)
         {
             base.ctr_hanggliding_settings_Click(sender, e);
-            ctr_TpRadiusErrorMargin.Value = (decimal)0.5;
+            ctr_TpRadiusErrorMargin.Value = .5M;
         }
 
     }

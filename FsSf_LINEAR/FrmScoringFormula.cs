@@ -73,7 +73,7 @@ namespace WelviTro.FsSf_LINEAR
 
 			if (Util.ParseInt(xe_sf_clone.GetAttribute("jump_the_gun_factor"), out i))
 			{
-				ctr_Task_jump_the_gun_factor.Value = (decimal)i;
+				ctr_Task_jump_the_gun_factor.Value = i;
 			}
 		} // init
 

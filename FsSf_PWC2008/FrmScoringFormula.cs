@@ -61,7 +61,7 @@ namespace WelviTro.FsSf_PWC2008
 
 			if (WelviTro.FsUtil.Util.ParseInt(xe_sf_clone.GetAttribute("nom_pilots"), out ivalue))
 			{
-				this.ctr_nom_pilots.Value = (decimal)ivalue;
+				this.ctr_nom_pilots.Value = ivalue;
 			}
 		}
 

@@ -5,7 +5,7 @@ namespace WelviTro.FsSf_PWC2013
 
     public class PWC2013Legacy : PWC2014Legacy
     {
-        public PWC2013Legacy(bool useTracklogFilter, bool useLegacyLandingDetection, bool ignoreMissingTracklogpointsInsideFirstTurnpoint, bool writeTimeDistanceGraphToFile, PWC2013LegacyScoringFormulaParameter sfg) : base(useTracklogFilter, useLegacyLandingDetection, ignoreMissingTracklogpointsInsideFirstTurnpoint, writeTimeDistanceGraphToFile, (PWC2014LegacyScoringFormulaParameter) sfg)
+        public PWC2013Legacy(bool useTracklogFilter, bool useLegacyLandingDetection, bool ignoreMissingTracklogpointsInsideFirstTurnpoint, bool writeTimeDistanceGraphToFile, PWC2013LegacyScoringFormulaParameter sfg) : base(useTracklogFilter, useLegacyLandingDetection, ignoreMissingTracklogpointsInsideFirstTurnpoint, writeTimeDistanceGraphToFile, sfg)
         {
         }
     }

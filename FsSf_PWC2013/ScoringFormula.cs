@@ -1,4 +1,3 @@
-using System.Diagnostics.CodeAnalysis;
 using System.Xml;
 using WelviTro.FsFsdb;
 using WelviTro.FsSf_PWC2014;
@@ -35,7 +34,7 @@ namespace WelviTro.FsSf_PWC2013
             return base.CheckTracklog(task_id, fsdb, td, ts, participantId, participantNote);
         }
 
-        bool ISf.ScoreTask([SuppressMessage("Microsoft.Usage", "CA2202:Do not dispose objects multiple times"), SuppressMessage("Microsoft.Design", "CA2210:AssembliesShouldHaveValidStrongNames")] Fsdb fsdb, XmlElement xe_task_clone, out string msg, WelviTro.FsUtil.ProgressBar progressBar)
+        bool ISf.ScoreTask(Fsdb fsdb, XmlElement xe_task_clone, out string msg, WelviTro.FsUtil.ProgressBar progressBar)
         {
             return base.ScoreTask(fsdb, xe_task_clone, out msg, progressBar);
         }
