@@ -53,7 +53,7 @@ namespace WelviTro.FsSf_GAP2011 {
     }
     #endregion IfSfInterface.ISf
 
-    #region parent - forward to FsSf_GAP2013_LegacyBase
+    #region parent - forward to GAP2013Legacy
     bool IfSfInterface.ISf.CheckTracklog(int task_id, Fsdb fsdb, FsTaskDefinition td, FsTaskState ts, int participantId, string participantNote) {
       return base.CheckTracklog(task_id, fsdb, td, ts, participantId, participantNote);
     }

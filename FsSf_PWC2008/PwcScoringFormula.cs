@@ -19,7 +19,7 @@ namespace WelviTro.FsSf_PWC2008
 
 		private static void ScoreTaskX(XmlElement xe_FsTask)
 		{
-			double min = 0, best_time = 0, best_dist = 0, worst_time = 0, min_dist_to_validation_dist = 0;
+			double nom_dist = 0, best_time = 0, best_dist = 0, worst_time = 0, min_dist_to_validation_dist = 0;
 			int no_of_pilots_needed_to_reach_nom_dist_for_1000 = 0, no_of_pilots_in_comp = 0;
 			double task_distance = 0, dayQuality = 0;
 			int no_of_pilots_in_goal = 0, no_of_pilots_reaching_validation_dist = 0;
@@ -44,7 +44,7 @@ namespace WelviTro.FsSf_PWC2008
 				throw new ApplicationException("ScoreTaskX: '" + xpath + "' not found" );
 			}
 			double.TryParse(xe_FsScoreFormula.GetAttribute("min_dist"), NumberStyles.Any, NFI, out min_dist_to_validation_dist);
-			double.TryParse(xe_FsScoreFormula.GetAttribute("nom_dist"), NumberStyles.Any, NFI, out min);
+			double.TryParse(xe_FsScoreFormula.GetAttribute("nom_dist"), NumberStyles.Any, NFI, out nom_dist);
 			int.TryParse(xe_FsScoreFormula.GetAttribute("nom_pilots"), NumberStyles.Any, NFI, out no_of_pilots_needed_to_reach_nom_dist_for_1000);
 
 			xpath = "FsTaskScoreParams";
@@ -121,7 +121,7 @@ namespace WelviTro.FsSf_PWC2008
 			xe_FsTaskScoreParams.SetAttribute("pwc_Timepoints", Timepoints.ToString(NFI));
 			xe_FsTaskScoreParams.SetAttribute("pwc_Tlast", worst_time.ToString(NFI));
 			xe_FsTaskScoreParams.SetAttribute("pwc_Twinner", best_time.ToString(NFI));
-			xe_FsTaskScoreParams.SetAttribute("pwc_ValidationDistance", min.ToString(NFI));
+			xe_FsTaskScoreParams.SetAttribute("pwc_ValidationDistance", nom_dist.ToString(NFI));
 			xe_FsTaskScoreParams.SetAttribute("pwc_ValidationPilots", no_of_pilots_needed_to_reach_nom_dist_for_1000.ToString(NFI));
 
 			// Handle Formula class 'PWC2008'

@@ -63,9 +63,9 @@ namespace WelviTro.FsSf_PWC2009
             // below 200 points the pilots get zero points
 
             string xpath = "FsScoreFormula";
-            XmlElement xe_Result = xe_task_clone.SelectSingleNode(xpath) as XmlElement;
+            XmlElement xe_FsScoreFormula = xe_task_clone.SelectSingleNode(xpath) as XmlElement;
             double day_quality = 0;
-            Util.ParseDouble(xe_Result.GetAttribute("day_quality"), out day_quality);
+            Util.ParseDouble(xe_FsScoreFormula.GetAttribute("day_quality"), out day_quality);
             // only act if it's 0 and the task was scored.
             if (ret && day_quality == 0D)
             {
@@ -93,9 +93,9 @@ namespace WelviTro.FsSf_PWC2009
                 }
 
                 xpath = "FsScoreFormula";
-                xe_Result = xe_task_clone.SelectSingleNode(xpath) as XmlElement;
+                xe_FsScoreFormula = xe_task_clone.SelectSingleNode(xpath) as XmlElement;
 
-                xe_Result.SetAttribute("day_quality",
+                xe_FsScoreFormula.SetAttribute("day_quality",
                     new_day_quality.ToString(Gap.NFI));
 
                 if (new_day_quality > 0D)
@@ -113,7 +113,7 @@ namespace WelviTro.FsSf_PWC2009
                 }
 
                 // reset day quality back to 0
-                xe_Result.SetAttribute("day_quality", 0.ToString(Gap.NFI));
+                xe_FsScoreFormula.SetAttribute("day_quality", 0.ToString(Gap.NFI));
             }
 
             return ret;
@@ -138,7 +138,7 @@ namespace WelviTro.FsSf_PWC2009
             return true;
         }
 
-        #region IfOScoringFormula_Members
+        #region ISf Members
 
         bool ISf.CheckTracklog(int task_id, Fsdb fsdb,
             FsTaskDefinition td, FsTaskState ts, int participantId, string participantNote)

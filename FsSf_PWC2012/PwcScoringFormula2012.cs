@@ -42,10 +42,10 @@ namespace WelviTro.FsSf_PWC2012
         {
             var distance_relative = dist / 2.0 / best_dist;
 
-            var task_index = (int)(dist * 10d);
-            var score_percent = dsd100ms[task_index]._score_percent;
-            if (dsd100ms.Length > task_index + 1 && dsd100ms[task_index + 1]._score_percent > score_percent)
-                score_percent += (dsd100ms[task_index + 1]._score_percent - score_percent) * (dist * 10d - task_index);
+            var index_100m = (int)(dist * 10d);
+            var score_percent = dsd100ms[index_100m]._score_percent;
+            if (dsd100ms.Length > index_100m + 1 && dsd100ms[index_100m + 1]._score_percent > score_percent)
+                score_percent += (dsd100ms[index_100m + 1]._score_percent - score_percent) * (dist * 10d - index_100m);
 
             if (task_state.IsStopped)
             {

@@ -26,8 +26,8 @@ namespace WelviTro.FsSf_PWC2017
 
         public bool EditScoreFormula(XmlElement xe_sf_clone, int fai_sanctioning, bool is_pg_comp)
         {
-            PWC2017LegacyScoringFormulaParameter sffg = new PWC2017LegacyScoringFormulaParameter(xe_sf_clone, is_pg_comp);
-            FrmPWCA2017ScoringFormula f = new FrmPWCA2017ScoringFormula(sffg, C_Version);
+            PWC2017LegacyScoringFormulaParameter sfg = new PWC2017LegacyScoringFormulaParameter(xe_sf_clone, is_pg_comp);
+            FrmPWCA2017ScoringFormula f = new FrmPWCA2017ScoringFormula(sfg, C_Version);
             DialogResult dr = f.ShowDialog();
             f.Dispose();
             if (dr != DialogResult.OK)
