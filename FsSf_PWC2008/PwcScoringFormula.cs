@@ -78,14 +78,14 @@ namespace WelviTro.FsSf_PWC2008
 
 			int.TryParse(xe_FsTaskScoreParams.GetAttribute("no_of_pilots_reaching_goal"), NumberStyles.Any, NFI, out no_of_pilots_in_goal);
 
-			Timepoints = no_of_pilots_in_goal * 1.0 / no_of_pilots_in_comp * 1000;
+			Timepoints = no_of_pilots_in_goal * 1.0 / no_of_pilots_in_comp * maxPoints;
 
 			if (Timepoints > 500.0)
 			{
 				Timepoints = 500.0;
 			}
 
-			Ptlin = Timepoints * 0.5 * Math.Exp(5 * (best_time - worst_time) / best_time); // 0.5*Timepoints @ tasktime = worst_time
+			Ptlin = Timepoints * Flin * Math.Exp(n * (best_time - worst_time) / best_time); // 0.5*Timepoints @ tasktime = worst_time
 
 			if (double.IsNaN(Ptlin))
 			{
@@ -93,13 +93,13 @@ namespace WelviTro.FsSf_PWC2008
 			}
 
 			dayQuality = no_of_pilots_reaching_validation_dist * 1.0 / no_of_pilots_needed_to_reach_nom_dist_for_1000;
-			if (dayQuality > 1.0)
+			if (dayQuality > maxDayQuality)
 			{
-				dayQuality = 1.0;
+				dayQuality = maxDayQuality;
 			}
-			else if (dayQuality < 0.2)
+			else if (dayQuality < minDayQuality)
 			{
-				dayQuality = 0.2;
+				dayQuality = minDayQuality;
 			}
 
 			// pwc
@@ -176,7 +176,7 @@ namespace WelviTro.FsSf_PWC2008
 
 					if(Timepoints > 0 && Ssdec > 0)
 					{
-						PilotTimepoints = (Timepoints * Math.Exp(5 * (best_time - Ssdec) / best_time))
+						PilotTimepoints = (Timepoints * Math.Exp(n * (best_time - Ssdec) / best_time))
 							- Ptlin * (Ssdec - best_time)  / (worst_time - best_time + E);
 					}
 					else
@@ -186,7 +186,7 @@ namespace WelviTro.FsSf_PWC2008
 					fsResult.Time_points = PilotTimepoints * dayQuality;
 
 					Distancepoints = Math.Pow(Math.Max(distance, min_dist_to_validation_dist) / Math.Min(task_distance, best_dist),
-						 1.5 - no_of_pilots_in_goal * 1.0 / (2 * no_of_pilots_in_comp)) * (1000.0 - Timepoints);
+						 1.5 - no_of_pilots_in_goal * 1.0 / (2 * no_of_pilots_in_comp)) * (maxPoints - Timepoints);
 
 					fsResult.Distance_points = Distancepoints * dayQuality;
 				}
@@ -298,9 +298,7 @@ namespace WelviTro.FsSf_PWC2008
 
 		public int GetForcedScoreBackTime(bool is_pg_comp, ListBox.ObjectCollection start_gates)
 		{
-			int ret = 0;
-
-			return ret;
+			return 0;
 		}
 
 		public override void ChangeFaiSanctioning(XmlElement xe_sf, int fai_sanctioning)

@@ -121,13 +121,12 @@ namespace WelviTro.FsSf_PWC2009
 
         public bool EditScoreFormula(XmlElement xe_sf_clone, int fai_sanctioning, bool is_pg_comp)
         {
-            DialogResult dr = DialogResult.Cancel;
             FrmPWCA2009ScoringFormula frmSf =
                 new FrmPWCA2009ScoringFormula(
                     new PWC2009ScoringFormulaParameter(xe_sf_clone),
                     C_Version);
 
-            dr = frmSf.ShowDialog();
+            DialogResult dr = frmSf.ShowDialog();
             frmSf.Dispose();
 
             if (dr != DialogResult.OK)
