@@ -91,7 +91,7 @@ namespace Tests
             XmlElement ben = (XmlElement)WelviTro.FsFsdb.Fsdb.Load(fsdb).GetTask(2).SelectSingleNode("FsParticipants/FsParticipant[@id='2']/FsFlightData");
             Assert.Equal("0", ben.GetAttribute("landed_before_deadline"));
             Assert.True(Sample.Points(fsdb, 2, 2, "distance") > Sample.Number(ben.GetAttribute("distance")));
-            Assert.Equal(Sample.Number(ben.GetAttribute("distance")) > 0, true);
+            Assert.True(Sample.Number(ben.GetAttribute("distance")) > 0);
             Assert.Equal("1", Sample.Result(fsdb, 2, 1).GetAttribute("rank"));
         }
 
